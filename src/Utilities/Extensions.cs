@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace dorroTix.Utilities
+{
+    public static class Extensions
+    {
+        /// <summary>
+        /// Returns distinct elements from a sequence by using the default equality comparer to compare 
+        /// values using an indicated key property.
+        /// </summary>
+        /// <typeparam name="TSource">Type of source enumeration.</typeparam>
+        /// <typeparam name="TKey">Type of key property to compare.</typeparam>
+        /// <param name="source">Source enumerations to compare.</param>
+        /// <param name="keySelector">Key proptery to compare two objects.</param>
+        /// <returns>This function returns an System.Collections.Generic.IEnumerable&lt;T&gt; 
+        /// that contains distinct elements from the source sequence.</returns>
+        public static IEnumerable<TSource> DistinctBy<TSource, TKey>(
+            this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
+        {
+            // The set is shared by the lazy query, so enumerating the result twice yields nothing
+            // the second time because all keys are already present.
+            var seenKeys = new HashSet<TKey>();
+
+            // Keeps the first element for each key, in source order.
+            return source.Where(element => seenKeys.Add(keySelector(element)));
+        }
+    }
+}
