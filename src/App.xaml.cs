@@ -2,7 +2,6 @@ using System.Windows;
 using dorroTix.Views;
 using dorroTix.ViewModels;
 using System;
-using dorroTix.Services;
 using dorroTix.Models;
 
 namespace dorroTix

@@ -95,7 +95,7 @@ namespace dorroTix.Models
     {
       var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
       var fullFilename = new Uri(Path.Combine(path, filename)).LocalPath;
-      SerializeHelper.SerializeToXml(this, fullFilename);
+      SerializeHelper.SerializeToXml<ApplicationData>(this, fullFilename);
     }
 
     public bool IsSerialValid()

@@ -1,8 +1,9 @@
-using dorroTix.Properties;
 using System.Windows;
 
 namespace dorroTix.Utilities
 {
+  using dorroTix.Properties;
+
   /// <summary>
   /// Wraps message boxes so every dialog carries the application name from resources as its
   /// caption.

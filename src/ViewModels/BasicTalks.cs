@@ -12,10 +12,11 @@ using Google.Api.Maps.Service.StaticMaps;
 using NodaTime;
 using dorroTix.Commands;
 using dorroTix.Models;
-using dorroTix.Properties;
 
 namespace dorroTix.ViewModels
 {
+    using dorroTix.Properties;
+
     /// <summary>
     /// View model for the site panel: geocodes the site address, stores the coordinates on SiteInfo
     /// and builds a static map image for the current position.

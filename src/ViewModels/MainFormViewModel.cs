@@ -7,12 +7,13 @@ using System.Reflection;
 using System.Windows.Input;
 using dorroTix.Commands;
 using dorroTix.Models;
-using dorroTix.Properties;
 using dorroTix.Utilities;
 using dorroTix.Views;
 
 namespace dorroTix.ViewModels
 {
+    using dorroTix.Properties;
+
     /// <summary>
     /// View model behind the main form; owns the start and site-info view models and gates tab
     /// navigation on a loaded project plus a valid, unexpired serial.
