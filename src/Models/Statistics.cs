@@ -51,7 +51,7 @@ namespace dorroTix.Models
         /// </summary>
         /// <param name="val"></param>
         /// <returns></returns>
-        public bool IsValid(double val)
+        public static bool IsValid(double val)
         {
             // -999 and 999 are treated as missing-value markers. The test is an exact equality, so
             // a value like 998.9 still counts as valid.
