@@ -159,6 +159,7 @@ namespace dorroTix.ViewModels
         public SiteInfoViewModel(ApplicationData appData)
         {
             AppData = appData;
+            m_siteInfo.Address = AppData.LastAddress;
 
             // Only the initial SiteInfo object is subscribed; an instance assigned later through
             // the SiteInfo setter does not save the last address.

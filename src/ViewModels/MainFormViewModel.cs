@@ -276,7 +276,8 @@ namespace dorroTix.ViewModels
             // file system path.
             string assemblylocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
             string builtpath = new Uri(Path.Combine(assemblylocation, "Help")).LocalPath;
-            string helpFile = Path.Combine(builtpath, Resources.HelpFilename);
+            // HelpFilename starts with a slash, so it is appended rather than combined.
+            string helpFile = Path.GetFullPath(builtpath + Resources.HelpFilename);
 
             // Opens the help file with whatever program the system associates with it.
             Process.Start(helpFile);

@@ -576,9 +576,11 @@ namespace dorroTix.ViewModels {
                     // previous coverage figures.
                     m_dataCoverage.CalculateCoverage(inputFile, StartDate, EndDate);
                 }
-                // If the period is already All this setter returns early and no distribution is
-                // built here; earlier filter setters may already have rebuilt it for the new
-                // project.
+                // The setter builds the distribution only when the period changes, so with the
+                // period already All it is built here for the new file.
+                if (AnalysisPeriod == AnalysisPeriodTypes.All) {
+                    GenerateWindDistribution(inputFile);
+                }
                 AnalysisPeriod = AnalysisPeriodTypes.All;
 
                 SurfaceFile = inputFile as SurfaceFile;
