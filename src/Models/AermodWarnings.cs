@@ -33,11 +33,11 @@ namespace dorroTix.Models
 
       var missingWind = surfaceFile.Rows.Count(p => !Statistics.IsValid(p.WindSpeed) || !Statistics.IsValid(p.WindDirection));
       if (missingWind > 0)
-        m_warnings.Add(missingWind + " hours have a missing wind speed or direction.");
+        m_warnings.Add("Hours with a missing wind speed or direction: " + missingWind);
 
       var missingTemperature = surfaceFile.Rows.Cast<SurfaceFileEntry>().Count(p => !Statistics.IsValid(p.SurfaceTemperature));
       if (missingTemperature > 0)
-        m_warnings.Add(missingTemperature + " hours have a missing temperature.");
+        m_warnings.Add("Hours with a missing temperature: " + missingTemperature);
     }
 
     private void AddCoverageWarning(string season, double coverage)
