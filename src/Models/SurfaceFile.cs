@@ -38,8 +38,8 @@ namespace dorroTix.Models {
                     continue;
                 }
 
-                // Fields by position: 3 is the day of year, 8 and 12 to 14 are not held, 17 is the
-                // wind height, 19 onwards follow the temperature.
+                // Only the fields an entry holds are read; 3 (day of year), 8, 12 to 14, 17 and 19
+                // to 23 are passed over.
                 var entry = new SurfaceFileEntry {
                     Year = Convert.ToInt32(pieces[0]) + 2000,
                     Month = Convert.ToInt32(pieces[1]),
