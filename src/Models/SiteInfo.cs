@@ -136,7 +136,7 @@ namespace dorroTix.Models
       }
       UtmZone = (int) (31 + Math.Floor(Longitude/6.0));
 
-      TimeZone = (int) Math.Floor(Longitude/15.0);
+      TimeZone = (int) Math.Round(Longitude/15.0);
     }
   }
 }
