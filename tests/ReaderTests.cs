@@ -1,6 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using dorroTix.Models;
+using dorroTix.Utilities;
 using Xunit;
 
 namespace dorroTix.Tests
@@ -26,7 +29,7 @@ namespace dorroTix.Tests
         }
 
         [Fact]
-        public void TapmDataFileReadsSpeedAndDirectionAndDropsTheFooter()
+        public void TapmDataFileReadsSpeedAndDirectionToTheLastRecord()
         {
             var rows = TapmDataFile.ReadFromFile(DataPath("tapm.csv")).Rows;
 
@@ -34,6 +37,35 @@ namespace dorroTix.Tests
             Assert.Equal(new[] { 2021, 1, 15, 2 }, new[] { rows[1].Year, rows[1].Month, rows[1].Day, rows[1].Hour });
             Assert.Equal(4.0, rows[1].WindSpeed);
             Assert.Equal(200, rows[1].WindDirection);
+        }
+
+        [Fact]
+        public void UnderACommaCultureTheReadersTakeDotDecimalsAndTheExportQuotesCommaCells()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(3.5, AusplumeMetSiteFile.ReadFromFile(DataPath("site.met")).Rows[0].WindSpeed);
+                Assert.Equal(3.5, CalmetDataFile.ReadFromFile(DataPath("calmet.dat")).Rows[0].WindSpeed);
+                Assert.Equal(3.5, RawInfo1HourFile.ReadFromFile(DataPath("onehour.csv")).Rows[0].WindSpeed);
+                var surfaceFile = SurfaceFile.ReadFromFile(DataPath("site.sfc"), false);
+                Assert.Equal(new[] { -37.817, 3.6 }, new[] { surfaceFile.SiteInfo.Latitude, surfaceFile.Rows[0].WindSpeed });
+                var tapm = TapmDataFile.ReadFromFile(DataPath("tapm.csv"));
+                Assert.Equal(3.5, tapm.Rows[0].WindSpeed);
+
+                var directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                CSVWriter.WriteDataTable(new WindDistribution(tapm, 0.5, NumSectorOptions.Sixteen, false).ToTable(), directory, "windrose.csv");
+                var lines = File.ReadAllLines(Path.Combine(directory, "windrose.csv"));
+                Directory.Delete(directory, true);
+
+                // 3.5 m/s from 180: half the records, in S and the 2 - 4 band, written as 50,0.
+                Assert.Equal(@"""168,75-191,25 (S)"",""0,0"",""50,0"",""0,0"",""0,0"",""0,0"",""0,0"",""50,0""", lines[9]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

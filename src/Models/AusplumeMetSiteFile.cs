@@ -2,6 +2,7 @@ namespace dorroTix.Models
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
 
@@ -37,8 +38,8 @@ namespace dorroTix.Models
                 item.Day = int.Parse(dateTime.Substring(4, 2));
                 item.Hour = int.Parse(dateTime.Substring(6, 2));
                 // Token 1 is skipped; speed and direction come from tokens 2 and 3.
-                item.WindSpeed = double.Parse(tokens[2]);
-                item.WindDirection = double.Parse(tokens[3]);
+                item.WindSpeed = double.Parse(tokens[2], CultureInfo.InvariantCulture);
+                item.WindDirection = double.Parse(tokens[3], CultureInfo.InvariantCulture);
                 res.Rows.Add(item);
             }
 

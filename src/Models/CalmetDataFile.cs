@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 
@@ -30,8 +31,8 @@ namespace dorroTix.Models
                     Month = Convert.ToInt32(pieces[1]),
                     Day = Convert.ToInt32(pieces[2]),
                     Hour = Convert.ToInt32(pieces[3]) + 1, // make the hours 1 - 24
-                    WindSpeed = Convert.ToDouble(pieces[10]),
-                    WindDirection = Convert.ToDouble(pieces[11])
+                    WindSpeed = Convert.ToDouble(pieces[10], CultureInfo.InvariantCulture),
+                    WindDirection = Convert.ToDouble(pieces[11], CultureInfo.InvariantCulture)
                 };
                 file.Rows.Add(windInfo);
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace dorroTix.Models
 {
@@ -47,8 +48,8 @@ namespace dorroTix.Models
                 return 0;
             }
 
-            // Parses with the current culture.
-            return double.Parse(entry);
+            // Parses with a dot as the decimal point, whatever the machine's culture.
+            return double.Parse(entry, CultureInfo.InvariantCulture);
         }
     }
 }

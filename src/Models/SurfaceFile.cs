@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using NodaTime;
@@ -45,16 +46,16 @@ namespace dorroTix.Models {
                     Month = Convert.ToInt32(pieces[1]),
                     Day = Convert.ToInt32(pieces[2]),
                     Hour = Convert.ToInt32(pieces[4]),
-                    SensibleHeatFlux = Convert.ToDouble(pieces[5]),
-                    SurfaceFrictionVelocity = Convert.ToDouble(pieces[6]),
-                    ConvectiveVelocityScale = Convert.ToDouble(pieces[7]),
-                    ConvectiveMixingHeight = Convert.ToDouble(pieces[9]),
-                    MechanicalMixingHeight = Convert.ToDouble(pieces[10]),
-                    MoninObukhovLength = Convert.ToDouble(pieces[11]),
-                    WindSpeed = Convert.ToDouble(pieces[15]),
-                    WindDirection = Convert.ToDouble(pieces[16]),
-                    SurfaceTemperature = Convert.ToDouble(pieces[18]),
-                    CloudCover = Convert.ToDouble(pieces[24])
+                    SensibleHeatFlux = Convert.ToDouble(pieces[5], CultureInfo.InvariantCulture),
+                    SurfaceFrictionVelocity = Convert.ToDouble(pieces[6], CultureInfo.InvariantCulture),
+                    ConvectiveVelocityScale = Convert.ToDouble(pieces[7], CultureInfo.InvariantCulture),
+                    ConvectiveMixingHeight = Convert.ToDouble(pieces[9], CultureInfo.InvariantCulture),
+                    MechanicalMixingHeight = Convert.ToDouble(pieces[10], CultureInfo.InvariantCulture),
+                    MoninObukhovLength = Convert.ToDouble(pieces[11], CultureInfo.InvariantCulture),
+                    WindSpeed = Convert.ToDouble(pieces[15], CultureInfo.InvariantCulture),
+                    WindDirection = Convert.ToDouble(pieces[16], CultureInfo.InvariantCulture),
+                    SurfaceTemperature = Convert.ToDouble(pieces[18], CultureInfo.InvariantCulture),
+                    CloudCover = Convert.ToDouble(pieces[24], CultureInfo.InvariantCulture)
                 };
 
                 // Two-digit years pivot at 2050, as in AusplumeMetSiteFile.
@@ -107,7 +108,7 @@ namespace dorroTix.Models {
         /// are negative.
         /// </summary>
         private static double ParseCoordinate(string text) {
-            var value = Convert.ToDouble(text.Substring(0, text.Length - 1));
+            var value = Convert.ToDouble(text.Substring(0, text.Length - 1), CultureInfo.InvariantCulture);
             var hemisphere = char.ToUpper(text[text.Length - 1]);
             return (hemisphere == 'S' || hemisphere == 'W') ? -value : value;
         }

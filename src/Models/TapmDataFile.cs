@@ -3,6 +3,7 @@ namespace dorroTix.Models
     using System.Collections.Generic;
     using System;
     using System.Data;
+    using System.Globalization;
     using VEMETCS.Utilities;
 
     /// <summary>
@@ -20,8 +21,7 @@ namespace dorroTix.Models
             TapmDataFile res = new TapmDataFile();
             res.Rows = new List<WindInfo>();
 
-            // The final data table row is never read.
-            for (int i = 0; i < dataTable.Rows.Count - 1; i++)
+            for (int i = 0; i < dataTable.Rows.Count; i++)
             {
                 DataRow row = dataTable.Rows[i];
                 WindInfo item = new WindInfo();
@@ -33,8 +33,8 @@ namespace dorroTix.Models
                 item.Day = dt.Day;
 
                 item.Hour = int.Parse(row[1].ToString());
-                item.WindSpeed = double.Parse(row[3].ToString());
-                item.WindDirection = double.Parse(row[4].ToString());
+                item.WindSpeed = double.Parse(row[3].ToString(), CultureInfo.InvariantCulture);
+                item.WindDirection = double.Parse(row[4].ToString(), CultureInfo.InvariantCulture);
                 res.Rows.Add(item);
             }
 

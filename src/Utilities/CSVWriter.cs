@@ -40,8 +40,12 @@ namespace dorroTix.Utilities
 
                     for (int i = 0; i < row.ItemArray.Length; i++)
                     {
-                        // DBNull values come out as empty fields.
-                        sb.Append(row.ItemArray[i].ToString());
+                        // DBNull values come out as empty fields; a value holding a comma, quote or
+                        // line break is quoted, with its quotes doubled.
+                        var value = row.ItemArray[i].ToString();
+                        if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+                            value = "\"" + value.Replace("\"", "\"\"") + "\"";
+                        sb.Append(value);
 
                         if (i != row.ItemArray.Length - 1)
                             sb.Append(",");
