@@ -55,6 +55,16 @@ namespace dorroTix.Tests
             Assert.Equal(8100 / 91.0, coverage.OverallCoverage, 6);
             Assert.Equal(0, coverage.AutumnCoverage);
             Assert.Equal(0, coverage.SpringCoverage);
+
+            // July 2020 to June 2021 holds 2020 but not its 29 February: complete data is complete.
+            file.Rows.Clear();
+            start = new DateTime(2020, 7, 1);
+            end = new DateTime(2021, 6, 30);
+            for (var date = start; date <= end; date = date.AddDays(1))
+                file.Rows.Add(Row(date, 3));
+            coverage.CalculateCoverage(file, start, end);
+
+            Assert.Equal(100, coverage.SummerCoverage);
         }
     }
 }

@@ -153,7 +153,8 @@ namespace dorroTix.Models
             throw new ArgumentOutOfRangeException();
         }
 
-        uniqueYears.Add(date.Year);
+        if (date.Month == 2 && date.Day == 29)
+          uniqueYears.Add(date.Year);
       }
 
       // Adjust Feb.29 since it won't be found otherwise
@@ -162,8 +163,8 @@ namespace dorroTix.Models
       // judged against a full one. For a single summer with no leap year: 90 + ((90 - 1) / 90) *
       // 90 = 90.
       numberOfSummerDays -= leapYears;
-      // Summer uses 90 days plus one per leap year met anywhere in the range, so a February 29 row
-      // doesn't push coverage above 100.
+      // Summer uses 90 days plus one per February 29 in the range, so a February 29 row doesn't
+      // push coverage above 100.
       numberOfSummerDays = 90 + ((numberOfSummerDays - 1) / 90) * 90 +  leapYears;
       numberOfAutumnDays = 92 +      ((numberOfAutumnDays - 1) / 92) * 92;
       numberOfWinterDays = 92 +      ((numberOfWinterDays - 1) / 92) * 92;
