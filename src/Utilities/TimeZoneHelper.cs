@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -24,22 +25,32 @@ namespace dorroTix.Utilities
   {
     #region Methods
 
+    /// <summary>
+    /// Returns null when the lookup replies with an error status or the zone has no Windows id.
+    /// </summary>
     public static TimeZoneInfo GetLocalTimeZone(double latitude, double longitude, DateTime utcDate)
     {
       // The lookup takes seconds since 1970-01-01; utcDate is expected to be in UTC, since its
       // Kind is not checked.
       double unixTimestamp = (utcDate - new DateTime(1970, 1, 1)).TotalSeconds;
 
-      var url = string.Format("https://maps.googleapis.com/maps/api/timezone/json?location={0},{1}&timestamp={2}", latitude, longitude, unixTimestamp);
-      var client = new HttpClient();
+      var url = string.Format(CultureInfo.InvariantCulture, "https://maps.googleapis.com/maps/api/timezone/json?location={0},{1}&timestamp={2}", latitude, longitude, unixTimestamp);
+      string json;
+      using (var client = new HttpClient())
       // Blocks the calling thread until the web reply arrives.
-      var result = client.GetAsync(url).Result;
-      var json = result.Content.ReadAsStringAsync().Result;
+      using (var result = client.GetAsync(url).Result)
+      {
+        json = result.Content.ReadAsStringAsync().Result;
+      }
       var googleTimeZone = JsonConvert.DeserializeObject<GoogleTimeZone>(json);
+      if (googleTimeZone.Status != "OK")
+        return null;
       // The reply gives an IANA id, but TimeZoneInfo on .NET Framework knows only Windows ids, so
       // it has to be mapped first.
       var ianaZoneId = googleTimeZone.TimeZoneId;
       var windowsZoneId = IanaToWindows(ianaZoneId);
+      if (windowsZoneId == null)
+        return null;
       var localTimeZone = TimeZoneInfo.FindSystemTimeZoneById(windowsZoneId);
       return localTimeZone;
     }
