@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -258,12 +259,11 @@ namespace dorroTix.ViewModels
         public void RefreshMap(double latitude, double longitude)
         {
             var map = new StaticMap();
-            // Concatenation uses the current culture, so where the decimal separator is a comma
-            // the coordinates come out as "1,5,2,5" rather than "1.5,2.5".
-            map.Center = latitude + "," + longitude;
+            // Written with a dot as the decimal point, as "1.5,2.5", whatever the culture.
+            map.Center = latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture);
             // Format "0" writes the zoom as a whole number, for example 12 gives "12".
             map.Zoom = m_zoomLevel.ToString("0");
-            map.Size = m_mapSizeString;
+            map.Size = m_mapSize ?? m_mapSizeString;
             // Places a single marker on the map centre.
             map.Markers = map.Center;
             map.MapType = MapType.ToString().ToLower();
