@@ -186,8 +186,11 @@ namespace dorroTix.Views
 
       // Curves are replaced on every update, so both Y axes rescale to the new data before the
       // control redraws.
-      myPane.YAxis.ResetAutoScale(myPane, zedGraphControl.CreateGraphics());
-      myPane.Y2Axis.ResetAutoScale(myPane, zedGraphControl.CreateGraphics());
+      using (var graphics = zedGraphControl.CreateGraphics())
+      {
+        myPane.YAxis.ResetAutoScale(myPane, graphics);
+        myPane.Y2Axis.ResetAutoScale(myPane, graphics);
+      }
       zedGraphControl.Refresh();
       zedGraphControl.AxisChange();
     }

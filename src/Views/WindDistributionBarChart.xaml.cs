@@ -52,6 +52,7 @@ namespace dorroTix.Views
             // The axis titles stay set and the chart is left empty when there is no distribution.
             if (windDistribution == null)
             {
+                graphControl.Refresh();
                 return;
             }
 

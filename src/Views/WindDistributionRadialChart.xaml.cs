@@ -55,7 +55,11 @@ namespace dorroTix.Views
       graphPane.XAxis.IsVisible = false;
       graphPane.YAxis.IsVisible = false;
 
-      if (windDistribution == null) return;
+      if (windDistribution == null)
+      {
+        graphControl.Refresh();
+        return;
+      }
 
       var colors = new[] { Color.LightSalmon, Color.LightSkyBlue, Color.LightGreen, Color.PaleGoldenrod, Color.PaleVioletRed, Color.OrangeRed, };
 			var sectorOffsets = new System.Collections.Generic.Dictionary<int, double>();
@@ -128,8 +132,8 @@ namespace dorroTix.Views
 			  curve.Line.IsVisible = false;
 			}
 
-      // Get roundest max value rounded to closest 5
-      var maxUp = System.Math.Round(maxValue / 5.0) * 5.0;
+      // Get roundest max value rounded up to the next 5
+      var maxUp = System.Math.Ceiling(maxValue / 5.0) * 5.0;
 
       graphPane.XAxis.Scale.Min = -maxUp;
       graphPane.XAxis.Scale.Max = maxUp;
