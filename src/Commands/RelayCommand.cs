@@ -65,12 +65,17 @@ namespace dorroTix.Commands
 
     public void Execute(object parameter)
     {
-      // IsInProgress stays true if the delegate throws, and no PropertyChanged is raised for it.
+      // IsInProgress is cleared even when the delegate throws; no PropertyChanged is raised for it.
       IsInProgress = true;
 
-      m_execute(parameter);
-
-      IsInProgress = false;
+      try
+      {
+        m_execute(parameter);
+      }
+      finally
+      {
+        IsInProgress = false;
+      }
     }
 
     #endregion

@@ -118,7 +118,7 @@ namespace dorroTix.Models
       var mE = Aossection * latRad - A1 * Math.Sin(2 * latRad) + A2 * Math.Sin(4 * latRad) - A3 * Math.Sin(6 * latRad) + A4 * Math.Sin(8 * latRad);
       double mE0 = mE * k0;
 
-      var t1E = nE * Math.Sin(latRad) * Math.Cos(latRad) / 2;
+      var t1E = nE * Math.Sin(latRad) * Math.Cos(latRad) / 2 * k0;
       var t2E = (nE * Math.Sin(latRad) * Math.Pow(Math.Cos(latRad), 3) / 24) * (5 - Math.Pow(Math.Tan(latRad), 2) + 9 * RADeccSquared * Math.Pow(Math.Cos(latRad), 2) + 4 * Math.Pow(RADeccSquared, 2) * Math.Pow(Math.Cos(latRad), 4)) * k0;
 
       var t3E = nE * Math.Cos(latRad) * k0;

@@ -113,7 +113,8 @@ namespace dorroTix.Models
             dfDr = dfSinDec / dfCosDec;
 
             // Half the day length in hours, because Acos returns 0 to π and that maps to 0 to 12.
-            dfnum = Math.Acos(-dfQuot1 * dfDr) / Math.PI * 12;
+            // Clamped so polar day gives 12 and polar night 0 instead of NaN.
+            dfnum = Math.Acos(Math.Max(-1, Math.Min(1, -dfQuot1 * dfDr))) / Math.PI * 12;
 
             if (dfnum < 0)
             {

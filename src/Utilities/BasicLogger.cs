@@ -12,7 +12,7 @@ namespace dorroTix.Utilities
 
     public static void InitializeLoger(string directory, string logfilePrefix)
     {
-      s_logFileName = Path.Combine(directory, logfilePrefix + DateTime.Now.ToString("_yyyyMMd_hhmm") + ".log");
+      s_logFileName = Path.Combine(directory, logfilePrefix + DateTime.Now.ToString("_yyyyMMd_HHmm") + ".log");
 
     	File.Create(s_logFileName).Dispose();
     }

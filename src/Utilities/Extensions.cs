@@ -19,12 +19,12 @@ namespace dorroTix.Utilities
         public static IEnumerable<TSource> DistinctBy<TSource, TKey>(
             this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {
-            // The set is shared by the lazy query, so enumerating the result twice yields nothing
-            // the second time because all keys are already present.
+            // Each enumeration starts a set of its own.
             var seenKeys = new HashSet<TKey>();
 
             // Keeps the first element for each key, in source order.
-            return source.Where(element => seenKeys.Add(keySelector(element)));
+            foreach (var element in source.Where(element => seenKeys.Add(keySelector(element))))
+                yield return element;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Data;
 using System.Windows.Markup;
@@ -33,11 +34,10 @@ namespace dorroTix.Resources.Converters
             }
             else
             {
-                // Only the first attribute is read, so the Description attribute must be the first
-                // one declared on the member.
+                // A member without a Description attribute is shown by its own name.
                 DescriptionAttribute attrib =
-                    attribArray[0] as DescriptionAttribute;
-                return attrib.Description;
+                    attribArray.OfType<DescriptionAttribute>().FirstOrDefault();
+                return attrib != null ? attrib.Description : enumObj.ToString();
             }
         }
 
