@@ -432,37 +432,37 @@ namespace dorroTix.ViewModels {
 
         public ICommand BrowseExistingProjectLocationCommand {
             get {
-                return m_browseExistingProjectLocationCommand ?? (m_browseExistingProjectLocationCommand = new RelayCommand(paramArrayAttribute => BrowseExistingProjectLocation(), paramArrayAttribute => CanBrowseExistingProjectLocation()));
+                return m_browseExistingProjectLocationCommand ?? (m_browseExistingProjectLocationCommand = new RelayCommand(param => BrowseExistingProjectLocation(), param => CanBrowseExistingProjectLocation()));
             }
         }
 
         public ICommand OpenExistingProjectCommand {
             get {
-                return m_openExistingProjectCommand ?? (m_openExistingProjectCommand = new RelayCommand(paramArrayAttribute => OpenExistingProject(), paramArrayAttribute => CanOpenExistingProject()));
+                return m_openExistingProjectCommand ?? (m_openExistingProjectCommand = new RelayCommand(param => OpenExistingProject(), param => CanOpenExistingProject()));
             }
         }
 
         public ICommand ViewFileCommand {
             get {
-                return m_viewFileCommand ?? (m_viewFileCommand = new RelayCommand(paramArrayAttribute => ViewFile(), paramArrayAttribute => CanViewFile()));
+                return m_viewFileCommand ?? (m_viewFileCommand = new RelayCommand(param => ViewFile(), param => CanViewFile()));
             }
         }
 
         public ICommand ExportCommand {
             get {
-                return m_exportCommand ?? (m_exportCommand = new RelayCommand(paramArrayAttribute => Export(), paramArrayAttribute => CanExport()));
+                return m_exportCommand ?? (m_exportCommand = new RelayCommand(param => Export(), param => CanExport()));
             }
         }
 
         public ICommand ExportStatisticsCommand {
             get {
-                return m_exportStatisticsCommand ?? (m_exportStatisticsCommand = new RelayCommand(paramArrayAttribute => ExportStatistics(), paramArrayAttribute => CanExportStatistics()));
+                return m_exportStatisticsCommand ?? (m_exportStatisticsCommand = new RelayCommand(param => ExportStatistics(), param => CanExportStatistics()));
             }
         }
 
         public ICommand ExportSurfaceFileDataToExcelCommand {
             get {
-                return m_ExportSurfaceFileDataToExcelCommand ?? (m_ExportSurfaceFileDataToExcelCommand = new RelayCommand(paramArrayAttribute => ExportSurfaceFileDataToExcel(), paramArrayAttribute => CanExportSurfaceFileDataToExcel()));
+                return m_ExportSurfaceFileDataToExcelCommand ?? (m_ExportSurfaceFileDataToExcelCommand = new RelayCommand(param => ExportSurfaceFileDataToExcel(), param => CanExportSurfaceFileDataToExcel()));
             }
         }
 
