@@ -104,8 +104,8 @@ namespace dorroTix.Models
       double a = 6378137; //assuming WGS84
       double k0 = 0.9996; //for UTM
       double eccentricity = 0.08181919191; //e
-      double RADeccSquared = 0.006739497; //e'squared
-      double Aossection = 6367449;
+      double eccPrimeSquared = 0.006739497; //e'squared
+      double A0 = 6367449;
       double A1 = 16038.43;
       double A2 = 16.83261;
       double A3 = 0.021984;
@@ -115,14 +115,14 @@ namespace dorroTix.Models
       double longZoneRad = (Longitude - midZoneLong) * Math.PI / 180;
       double latRad = Latitude * Math.PI / 180;
       var nE = a / Math.Pow(1 - Math.Pow((eccentricity * Math.Sin(latRad)), 2), .5);
-      var mE = Aossection * latRad - A1 * Math.Sin(2 * latRad) + A2 * Math.Sin(4 * latRad) - A3 * Math.Sin(6 * latRad) + A4 * Math.Sin(8 * latRad);
+      var mE = A0 * latRad - A1 * Math.Sin(2 * latRad) + A2 * Math.Sin(4 * latRad) - A3 * Math.Sin(6 * latRad) + A4 * Math.Sin(8 * latRad);
       double mE0 = mE * k0;
 
       var t1E = nE * Math.Sin(latRad) * Math.Cos(latRad) / 2 * k0;
-      var t2E = (nE * Math.Sin(latRad) * Math.Pow(Math.Cos(latRad), 3) / 24) * (5 - Math.Pow(Math.Tan(latRad), 2) + 9 * RADeccSquared * Math.Pow(Math.Cos(latRad), 2) + 4 * Math.Pow(RADeccSquared, 2) * Math.Pow(Math.Cos(latRad), 4)) * k0;
+      var t2E = (nE * Math.Sin(latRad) * Math.Pow(Math.Cos(latRad), 3) / 24) * (5 - Math.Pow(Math.Tan(latRad), 2) + 9 * eccPrimeSquared * Math.Pow(Math.Cos(latRad), 2) + 4 * Math.Pow(eccPrimeSquared, 2) * Math.Pow(Math.Cos(latRad), 4)) * k0;
 
       var t3E = nE * Math.Cos(latRad) * k0;
-      var t4E = Math.Pow(Math.Cos(latRad), 3) * (nE / 6) * (1 - Math.Pow(Math.Tan(latRad), 2) + RADeccSquared * Math.Pow(Math.Cos(latRad), 2)) * k0;
+      var t4E = Math.Pow(Math.Cos(latRad), 3) * (nE / 6) * (1 - Math.Pow(Math.Tan(latRad), 2) + eccPrimeSquared * Math.Pow(Math.Cos(latRad), 2)) * k0;
 
       double northing = mE0 + t1E * longZoneRad * longZoneRad + t2E * Math.Pow(longZoneRad, 4);
       Easting = 500000 + (t3E * longZoneRad + t4E * Math.Pow(longZoneRad, 3));
