@@ -22,7 +22,7 @@ namespace dorroTix.Models {
         #region Methods
 
         public static ProfileFile ReadFromFile(string filePath) {
-            var surfaceFile = new ProfileFile();
+            var profileFile = new ProfileFile();
 
             var fileLines = File.ReadAllLines(filePath).ToList();
             // Every line must be a data line; a blank or short line throws on parse or on a
@@ -45,10 +45,10 @@ namespace dorroTix.Models {
                 // The last field is read without advancing, leaving index at 10 for 11 fields,
                 // which matches NumProperties.
                 dataRow.SigmaW = Convert.ToDouble(lineData[index]);
-                surfaceFile.Rows.Add(dataRow);
+                profileFile.Rows.Add(dataRow);
             }
             
-            return surfaceFile;
+            return profileFile;
         }
 
         /// <summary>

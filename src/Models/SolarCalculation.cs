@@ -66,7 +66,7 @@ namespace dorroTix.Models
             
             // The day of year is then transformed to radians by considering the fraction of the day that has passed.
             // This is needed since a year is not always 365 days (366 on leap years)
-            dfJTest = (double)(dfHHIn + dfTimeZone) / 24;
+            dfJTest = (dfHHIn + dfTimeZone) / 24;
 
             dft = jday;
             // Day of year becomes zero-based with a fraction of the day added; Jan 1 at hour 6 in
@@ -94,7 +94,7 @@ namespace dorroTix.Models
             // Earth turns 15 degrees per hour, so longitude 30 gives a 2 hour offset.
             dfA1 = dfLon / 15;
             dft = dfA1 - dfTimeZone;
-            dfA1 = dft + (double)dfHHIn + mt;
+            dfA1 = dft + dfHHIn + mt;
             // Hours away from solar noon, turned into radians; 3 hours gives π/4.
             dfHourAngle = Math.Abs(dfA1 - 12d) * Math.PI / 12;
 
@@ -129,7 +129,7 @@ namespace dorroTix.Models
                 dateSunset = (12 + dfnum - dft - mt);
                 // The bounds are rounded and exclusive, so an hour equal to the rounded sunrise or
                 // sunset counts as night.
-                if ((double)dfHHIn > Math.Round(dateSunrise) && (double)dfHHIn < Math.Round(dateSunset))
+                if (dfHHIn > Math.Round(dateSunrise) && dfHHIn < Math.Round(dateSunset))
                 {
                     // The zenith comes from cos z = cos lat cos dec cos H + sin lat sin dec,
                     // giving degrees.
